@@ -98,13 +98,16 @@ public class GameManager : MonoBehaviour
                 camera.transform.rotation = Quaternion.Lerp(camera.transform.rotation, Quaternion.Euler(0, maxPente, maxPente), Time.deltaTime);
 
             }
-            // eulerAngles are 0..360, so the negative bound on the next check is never reached by
-            // y.
-            if (camera.transform.eulerAngles.y >= maxPente - 1)
+            float pente = camera.transform.eulerAngles.y;
+            if (pente > 180)
+            {
+                pente -= 360;
+            }
+            if (pente >= maxPente - 1)
             {
                 Monte = true;
             }
-            if (camera.transform.eulerAngles.y <= maxPente * -1 + 1)
+            if (pente <= maxPente * -1 + 1)
             {
                 Monte = false;
             }
