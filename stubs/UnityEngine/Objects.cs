@@ -118,19 +118,18 @@ namespace UnityEngine
         public void MovePosition(Vector2 position) => transform.position = position;
     }
 
-    public class Joint2D : Behaviour
+    public class FixedJoint2D : Behaviour
+    {
+        public Vector2 anchor;
+        public Rigidbody2D connectedBody;
+    }
+
+    public class SpringJoint2D : Behaviour
     {
         public Rigidbody2D connectedBody;
     }
 
-    public class FixedJoint2D : Joint2D
-    {
-        public Vector2 anchor;
-    }
-
-    public class SpringJoint2D : Joint2D { }
-
-    public class HingeJoint2D : Joint2D { }
+    public class HingeJoint2D : Behaviour { }
 
     public struct ContactPoint2D
     {
