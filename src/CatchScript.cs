@@ -83,7 +83,7 @@ public class CatchScript : MonoBehaviour
         keyPressQueue.Enqueue(fire);
         // The queue fills for LATENCY steps before any state change, so the held key acts LATENCY
         // steps late.
-        if (keyPressQueue.Count < Constants.LATENCY)
+        if (keyPressQueue.Count <= Constants.LATENCY)
         {
             return;
         }

@@ -35,7 +35,7 @@ public class MouseScript : MonoBehaviour
         }
         movement = speed * inputVec;
         movementList.Enqueue(movement);
-        if (movementList.Count < Constants.LATENCY) {
+        if (movementList.Count <= Constants.LATENCY) {
             return;
         }
         hand.AddForce(movementList.Dequeue());

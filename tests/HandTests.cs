@@ -37,7 +37,7 @@ public class HandTests
         {
             Host.Hold("Fire1", true);
             Host.Hold("Grab1", true);
-            Build.Frames(2);
+            Build.Frames(3);
             Assert.Equal(0, body.force.magnitude);
             Assert.Null(sprite.sprite);
             Host.Frame(1 / 60f);
