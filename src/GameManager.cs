@@ -148,7 +148,7 @@ public class GameManager : MonoBehaviour
         if (TimeLeft > 0)
         {
             TimeLeft -= Time.deltaTime;
-            textTimer.text = ((string)(""))+Mathf.Round(TimeLeft);
+            textTimer.text = ""+Mathf.Round(TimeLeft);
         }
         if (TimeLeft <= 0)
         {
