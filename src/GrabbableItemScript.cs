@@ -45,7 +45,6 @@ public class GrabbableItemScript : MonoBehaviour
         foreach (FixedJoint2D joint in grabbingObject.GetComponents<FixedJoint2D>())
         {
             Rigidbody2D otherBody = joint.connectedBody;
-            Rigidbody2D string_ = gameObject.GetComponent<Rigidbody2D>();
             //The connected body will be the thing that fixed joint is attached to
             if (otherBody == gameObject.GetComponent<Rigidbody2D>())
             {
