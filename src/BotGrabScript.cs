@@ -76,7 +76,7 @@ public class BotGrabScript : MonoBehaviour
             return;
         }
         Vector2 directionToGrabbable = (grabbable.transform.position - gameObject.transform.position).normalized;
-        movement = speed * new Vector2(directionToGrabbable.x, directionToGrabbable.y);
+        movement = speed * directionToGrabbable;
         // Force is applied every frame in Update, so the pull depends on frame rate.
         gameObject.GetComponent<Rigidbody2D>().AddForce(movement);
     }
